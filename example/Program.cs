@@ -12,7 +12,7 @@ namespace EmailSenderPlugin.Example
             var plugin = new PluginMain(new JsonConfigSerializer("."), new ConsoleLogger(), features);
             plugin.Init(out var api);
             ActionResult result;
-            if (args[0] == "send")
+            if (args.Length > 0 && args[0] == "send")
             {
                 result = await features.GetFeature<IEmailSender>().SendMail(args[1], args[2], args[3]);
             }
